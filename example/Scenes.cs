@@ -19,9 +19,25 @@ public static class Scenes
             Field(menu, "TextFieldPassword");
             Child<UIStateToggleBtn>(menu, "ToggleRememberMe").Text = "Remember me";
             menu.AddComponent<LoginMenu>();
+            Button(null, "ButtonLogin", "Login", Controller(), "buttonLogin");
         };
+        Host.Prefab("Support/Loader", () =>
+        {
+            GameObject go = new GameObject("Loader");
+            LoaderIcon loader = go.AddComponent<LoaderIcon>();
+            loader.feedbackText = Child<SpriteText>(go, "LoaderText");
+            loader.cancelButton = Button(go, "LoaderCancel", "Cancel");
+            loader.cancelButton.gameObject.SetActiveRecursively(false);
+            return go;
+        });
         Host.Load("Start");
         Host.Frame();
+    }
+
+    static GlobalUIController Controller()
+    {
+        GameObject go = new GameObject("GlobalUIController") { tag = "GlobalUIController" };
+        return go.AddComponent<GlobalUIController>();
     }
 
     public static T Child<T>(GameObject parent, string name) where T : Component, new()

@@ -19,4 +19,14 @@ public static class SaveManager
 	{
 		return PlayerPrefs.GetString("LoginPassword");
 	}
+
+	/// <summary>
+	/// Keeps the account and password when remember-me is on, and forgets them when it is off.
+	/// </summary>
+	public static void SetLoginCredentials(bool rememberMe, string accountName, string password)
+	{
+		PlayerPrefs.SetInt("LoginRememberMe", rememberMe ? 1 : 0);
+		PlayerPrefs.SetString("LoginAccountName", rememberMe ? accountName : "");
+		PlayerPrefs.SetString("LoginPassword", rememberMe ? password : "");
+	}
 }

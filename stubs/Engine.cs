@@ -5,7 +5,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -142,7 +144,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Host.Tree(this, false))
                 g.active = state;
-            if (state && Host.Active().Contains(this))
+            if (state && Host.building == 0 && Host.Active().Contains(this))
                 Host.WakeTree(this);
         }
 
@@ -224,6 +226,39 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    /// <summary>
+    /// A real HTTP POST, sent after the ones made before it; a coroutine that yields it resumes once it is done.
+    /// </summary>
+    public class WWW
+    {
+        static readonly HttpClient client = new HttpClient();
+        static Task last = Task.CompletedTask;
+        internal static List<Task> pending = new List<Task>();
+        readonly Task request;
+        public string text, error;
+
+        public WWW(string url, byte[] postData)
+        {
+            request = last = last.ContinueWith(async previous =>
+            {
+                try
+                {
+                    HttpResponseMessage response = await client.PostAsync(url, new ByteArrayContent(postData));
+                    text = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                        error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+                catch (Exception e)
+                {
+                    error = e.Message;
+                }
+            }, TaskScheduler.Default).Unwrap();
+            pending.Add(request);
+        }
+
+        public bool isDone { get { return request.IsCompleted; } }
+    }
+
     /// <summary>Settings kept in memory.</summary>
     public static class PlayerPrefs
     {
@@ -289,6 +324,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            Task.WaitAll(WWW.pending.ToArray());
+            WWW.pending.Clear();
             LoadPending();
             var scripts = Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled && m.awoken).ToList();
             foreach (MonoBehaviour m in scripts.Where(m => !m.started && !m.Gone))
@@ -340,7 +377,8 @@ namespace UnityEngine
                 return;
             object wait = routine.Current;
             float until = Time.time + (wait is WaitForSeconds w ? w.seconds : 0) - 0.001f;
-            coroutines.Add((owner, routine, () => Time.time >= until));
+            Func<bool> ready = wait is WWW www ? () => www.isDone : () => Time.time >= until;
+            coroutines.Add((owner, routine, ready));
         }
 
         public static IEnumerable<GameObject> Active() { return roots.ToList().SelectMany(r => Tree(r, true)); }
