@@ -30,8 +30,80 @@ public static class Scenes
             loader.cancelButton.gameObject.SetActiveRecursively(false);
             return go;
         });
+        Host.Prefab("Support/PopupSmall", () => Popup("PopupSmall"));
+        Host.Prefab("Support/PopupLarge", () => Popup("PopupLarge"));
+        Host.Asset("Sounds/ButtonPressed", new AudioClip { name = "ButtonPressed" });
+        GameObject symbol = Host.Prefab(null, () => new GameObject("DeckSymbol"));
+        symbol.AddComponent<PackedSprite>();
+        GameObject endLine = Host.Prefab(null, () => new GameObject("ListEndLine"));
+        GameObject row = Host.Prefab(null, () =>
+        {
+            GameObject go = new GameObject("ListRow");
+            go.AddComponent<DeckListItem>().symbolPrefab = symbol;
+            Button(go, "RowButton", "");
+            return go;
+        });
+        GameObject rankRow = Host.Prefab(null, () =>
+        {
+            GameObject go = new GameObject("LeaderboardRow");
+            new GameObject("Button").transform.parent = go.transform;
+            new GameObject("SilverLine").transform.parent = go.transform;
+            LeaderboardListItem item = go.AddComponent<LeaderboardListItem>();
+            item.PlayerRankSpriteText = Child<SpriteText>(go, "PlayerRank");
+            item.PlayerNameSpriteText = Child<SpriteText>(go, "PlayerName");
+            item.PlayerPointsSpriteText = Child<SpriteText>(go, "PlayerPoints");
+            return go;
+        });
+
+        Host.Scenes["AccountManagement"] = () =>
+        {
+            AccountMenu menu = new GameObject("AccountMenu").AddComponent<AccountMenu>();
+            Field(null, "TextFieldUserName");
+            Button(null, "ButtonSaveUserName", "Save", menu, "SaveUserName");
+            Field(null, "TextFieldVoucher");
+            Button(null, "ButtonRedeemVoucher", "Redeem", menu, "RedeemVoucher");
+            Button(null, "SoundToggle", "", menu, "SoundToggleClick");
+            Button(null, "MusicToggle", "", menu, "MusicToggleClick");
+        };
+        Host.Scenes["Leaderboard"] = () =>
+        {
+            Child<SpriteText>(null, "LabelSubTitle").Text = "Your rating:";
+            LeaderboardScrollList list = Child<LeaderboardScrollList>(null, "LeaderboardList");
+            list.listItemPrefab = rankRow;
+            list.ListEndLinePrefab = endLine;
+            list.scrollList = list.gameObject.AddComponent<UIScrollList>();
+        };
+        Host.Scenes["HelpMenu"] = () =>
+        {
+            HelpScrollList help = Child<HelpScrollList>(null, "HelpList");
+            help.scrollList = help.gameObject.AddComponent<UIScrollList>();
+            help.listItemPrefab = row;
+            help.ListEndLinePrefab = endLine;
+            GameObject images = new GameObject("TutorialImages");
+            help.tutorialImages = Enumerable.Range(1, HelpScrollList.tutorialTopics.Length).Select(i =>
+            {
+                GameObject image = new GameObject("TutorialImage" + i);
+                image.transform.parent = images.transform;
+                return image;
+            }).ToArray();
+            help.popupItems = new GameObject("PopupItems");
+            help.prevButton = Button(help.popupItems, "ButtonPrev", "Prev", help, "prevTutorialPressed");
+            help.nextButton = Button(help.popupItems, "ButtonNext", "Next", help, "nextTutorialPressed");
+            help.pageNumber = Child<SpriteText>(help.popupItems, "PageNumber");
+        };
         Host.Load("Start");
         Host.Frame();
+    }
+
+    static GameObject Popup(string name)
+    {
+        GameObject go = new GameObject(name);
+        SimplePopup popup = go.AddComponent<SimplePopup>();
+        popup.Title = Child<SpriteText>(go, "PopupTitle");
+        popup.Message = Child<SpriteText>(go, "PopupMessage");
+        popup.okButton = Button(go, "PopupOK", "OK");
+        popup.cancelButton = Button(go, "PopupCancel", "Cancel");
+        return go;
     }
 
     static GlobalUIController Controller()
@@ -87,14 +159,18 @@ public static class Scenes
     {
         UIControl control = Host.Active().Select(g => g.GetComponent<UIControl>())
             .FirstOrDefault(c => c != null && (c.gameObject.name == nameOrText || c.Text == nameOrText));
-        control?.Tap();
-        return control != null;
+        if (control is null)
+            return false;
+        control.Tap();
+        return true;
     }
 
     public static bool Type(string name, string text)
     {
         UITextField field = GameObject.Find(name)?.GetComponent<UITextField>();
-        field?.Type(text);
-        return field != null;
+        if (field is null)
+            return false;
+        field.Type(text);
+        return true;
     }
 }

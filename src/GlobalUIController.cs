@@ -41,4 +41,14 @@ public class GlobalUIController : MonoBehaviour
 		Destroy(loader.gameObject);
 		StateMachine.Trigger(SM_EVENTS.Default);
 	}
+
+	/// <summary>
+	/// Opens the deck editor on the deck in its selected save slot.
+	/// </summary>
+	public void buttonDeckManagerEditDeck()
+	{
+		DeckEditor deckEditor = (DeckEditor)FindObjectOfType(typeof(DeckEditor));
+		DeckData deck = CardStorage.Instance.GetDeck(deckEditor.SelectedSymbol);
+		deckEditor.GetComponentInChildren<SpriteText>().Text = "Deck " + deck.saveSlot + ": " + deck.cards.Count + " cards";
+	}
 }

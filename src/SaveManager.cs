@@ -29,4 +29,9 @@ public static class SaveManager
 		PlayerPrefs.SetString("LoginAccountName", rememberMe ? accountName : "");
 		PlayerPrefs.SetString("LoginPassword", rememberMe ? password : "");
 	}
+
+	public static void SetChosenDeck(int saveSlot)
+	{
+		PlayerPrefs.SetInt("ChosenDeck", saveSlot);
+	}
 }

@@ -76,7 +76,7 @@ namespace UnityEngine
                 methods[(GetType(), method)] = m;
             }
             if (m != null)
-                m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+                Host.Safely(() => m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
         }
 
         public void Invoke(string method, float seconds) { Host.After(seconds, this, method, () => Call(method)); }
@@ -167,6 +167,21 @@ namespace UnityEngine
         }
     }
 
+    public class AudioClip : Object
+    {
+    }
+
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height) { }
+    }
+
+    /// <summary>The speaker: prints what it plays.</summary>
+    public class AudioSource : Behaviour
+    {
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Console.WriteLine("sound: " + clip.name); }
+    }
+
     public struct Vector3
     {
         public float x, y, z;
@@ -203,7 +218,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) { return Host.prefabs.TryGetValue(path, out GameObject o) ? o : null; }
+        public static Object Load(string path) { return Host.assets.TryGetValue(path, out Object o) ? o : null; }
         public static void UnloadUnusedAssets() { }
     }
 
@@ -278,7 +293,7 @@ namespace UnityEngine
     {
         public const float FrameSeconds = 0.1f;
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
         internal static List<GameObject> roots = new List<GameObject>();
         internal static List<(float at, MonoBehaviour owner, string method, Action action)> timers = new List<(float, MonoBehaviour, string, Action)>();
         internal static List<(MonoBehaviour owner, IEnumerator routine, Func<bool> ready)> coroutines = new List<(MonoBehaviour, IEnumerator, Func<bool>)>();
@@ -293,9 +308,28 @@ namespace UnityEngine
             building--;
             roots.Remove(go);
             if (path != null)
-                prefabs[path] = go;
+                assets[path] = go;
             return go;
         }
+
+        /// <summary>What the scripts threw; the engine logs it and goes on.</summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
+
+        internal static void Safely(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Errors.Add(e);
+                Debug.LogError(e.GetType().Name + ": " + e.Message);
+            }
+        }
+
+        /// <summary>Registers an asset that is not an object of the scene, such as a sound.</summary>
+        public static void Asset(string path, Object asset) { assets[path] = asset; }
 
         /// <summary>Empties the scene, timers, coroutines and settings.</summary>
         public static void Reset()
@@ -305,6 +339,7 @@ namespace UnityEngine
             timers.Clear();
             coroutines.Clear();
             PlayerPrefs.values.Clear();
+            Errors.Clear();
             pendingLevel = null;
         }
 
@@ -373,7 +408,9 @@ namespace UnityEngine
 
         internal static void Step(MonoBehaviour owner, IEnumerator routine)
         {
-            if (!routine.MoveNext())
+            bool more = false;
+            Safely(() => more = routine.MoveNext());
+            if (!more)
                 return;
             object wait = routine.Current;
             float until = Time.time + (wait is WaitForSeconds w ? w.seconds : 0) - 0.001f;

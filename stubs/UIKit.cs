@@ -56,7 +56,7 @@ public class UIControl : MonoBehaviour, IUIObject
     protected void Changed()
     {
         if (changed != null)
-            changed(this);
+            Host.Safely(() => changed(this));
     }
 }
 

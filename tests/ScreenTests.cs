@@ -4,7 +4,7 @@ using Xunit;
 
 public class ScreenTests
 {
-    static void Go(STATES state)
+    public static void Go(STATES state)
     {
         StateMachine.ChangeState(state);
         Host.Frame();

@@ -133,7 +133,8 @@ public class ServerTests
         Scenes.Start();
         Game game = NewGame(new[] { 1 }, new[] { 1 });
         Assert.True(new RemotePlayController(game).EndTurn(P1));
-        Assert.Throws<InvalidOperationException>(() => Host.Frame());
+        Host.Frame();
+        Assert.IsType<InvalidOperationException>(Host.Errors.Single());
     }
 
     [Fact]
