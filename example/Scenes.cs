@@ -12,15 +12,6 @@ public static class Scenes
     {
         Host.Reset();
         Host.Scenes["Start"] = () => new GameObject("MainSupport").AddComponent<MainSupport>();
-        Host.Scenes["LoginScreen"] = () =>
-        {
-            GameObject menu = new GameObject("LoginMenu");
-            Field(menu, "TextFieldAccountName");
-            Field(menu, "TextFieldPassword");
-            Child<UIStateToggleBtn>(menu, "ToggleRememberMe").Text = "Remember me";
-            menu.AddComponent<LoginMenu>();
-            Button(null, "ButtonLogin", "Login", Controller(), "buttonLogin");
-        };
         Host.Prefab("Support/Loader", () =>
         {
             GameObject go = new GameObject("Loader");
@@ -33,6 +24,7 @@ public static class Scenes
         Host.Prefab("Support/PopupSmall", () => Popup("PopupSmall"));
         Host.Prefab("Support/PopupLarge", () => Popup("PopupLarge"));
         Host.Asset("Sounds/ButtonPressed", new AudioClip { name = "ButtonPressed" });
+        PackedSprite effect = Host.Prefab(null, () => new GameObject("ButtonEffect")).AddComponent<PackedSprite>();
         GameObject symbol = Host.Prefab(null, () => new GameObject("DeckSymbol"));
         symbol.AddComponent<PackedSprite>();
         GameObject endLine = Host.Prefab(null, () => new GameObject("ListEndLine"));
@@ -55,6 +47,26 @@ public static class Scenes
             return go;
         });
 
+        Host.Scenes["LoginScreen"] = () =>
+        {
+            GameObject menu = new GameObject("LoginMenu");
+            Field(menu, "TextFieldAccountName");
+            Field(menu, "TextFieldPassword");
+            Child<UIStateToggleBtn>(menu, "ToggleRememberMe").Text = "Remember me";
+            menu.AddComponent<LoginMenu>();
+            GlobalUIController controller = Controller();
+            Button(null, "ButtonLogin", "Login", controller, "buttonLogin");
+            GameObject panel = controller.defaultDeckPanel = new GameObject("DefaultDeckSelection");
+            Button(panel, "ChooseDeckButton", "Choose");
+            for (int i = 1; i <= 4; i++)
+                new GameObject("FactionButtonPos" + i).transform.parent = panel.transform;
+            DefaultDeckSelection selection = panel.AddComponent<DefaultDeckSelection>();
+            selection.factionName = Child<SpriteText>(panel, "FactionName");
+            selection.factionDescription = Child<SpriteText>(panel, "FactionDescription");
+            selection.buttonEffectPrefab = effect;
+            selection.loaderPrefab = ((GameObject)Resources.Load("Support/Loader")).GetComponent<LoaderIcon>();
+            panel.SetActiveRecursively(false);
+        };
         Host.Scenes["AccountManagement"] = () =>
         {
             AccountMenu menu = new GameObject("AccountMenu").AddComponent<AccountMenu>();
@@ -73,6 +85,19 @@ public static class Scenes
             list.ListEndLinePrefab = endLine;
             list.scrollList = list.gameObject.AddComponent<UIScrollList>();
         };
+        foreach (string scene in new[] { "DeckManagement", "DeckSelection" })
+            Host.Scenes[scene] = () =>
+            {
+                DeckScrollList decks = Child<DeckScrollList>(null, "DeckList");
+                decks.scrollList = decks.gameObject.AddComponent<UIScrollList>();
+                decks.listItemPrefab = row;
+                decks.ListEndLinePrefab = endLine;
+                if (scene == "DeckManagement")
+                {
+                    Controller();
+                    Child<SpriteText>(Child<DeckEditor>(null, "DeckEditor").gameObject, "DeckEditorTitle");
+                }
+            };
         Host.Scenes["HelpMenu"] = () =>
         {
             HelpScrollList help = Child<HelpScrollList>(null, "HelpList");

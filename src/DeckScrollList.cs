@@ -249,6 +249,8 @@ public class DeckScrollList : MonoBehaviour
 			ConnectionFailed();
 			ConnectionManager._StopPoll();					
 		}
+		else if(e.Equals("Opponent found"))
+			OpponentFound();
         CancelInvoke("StartAIMatch");		
 	}
 	

@@ -5,27 +5,6 @@ using GarbeRio.Extraordinaries.Server;
 using MiniJSON;
 using GarbeRio.GameEngine;
 
-/// <summary>
-/// This is a struct, so Start copies an entry, changes it and writes it back into the list.
-/// </summary>
-struct FactionData {
-	public int HeroId;
-	public string Name;
-	public string Description;
-	public GameConstants.Faction Faction;
-    /// <summary>
-    /// This is where the rotating selection effect is placed. It is filled in by Start.
-    /// </summary>
-    public Vector3 Position;
-
-	public FactionData(int heroId, string name, string description, GameConstants.Faction faction) {
-        HeroId = heroId;
-		Name = name;
-		Description = description;
-		Faction = faction;
-		Position = new Vector3();
-	}
-}
 public class DefaultDeckSelection : MonoBehaviour {
 	
 	private List<FactionData> factions = new List<FactionData>();
@@ -75,7 +54,7 @@ public class DefaultDeckSelection : MonoBehaviour {
 			cardInstance.transform.position = pos;
 			// The effect sits one unit further along z than the card.
 			deck.Position = new Vector3(pos.x, pos.y, pos.z+1);
-			// The list holds copies, so the changed struct must be stored back.
+			// Stores the changed entry back in the list.
 			factions[i] = deck;
 			UIButton factionButton = cardInstance.GetComponent<UIButton>();
 			factionButton.data = i;

@@ -7,6 +7,10 @@ using GarbeRio.Extraordinaries.Server;
 /// </summary>
 public class GlobalUIController : MonoBehaviour
 {
+	/// <summary>
+	/// The panel where an account without decks chooses its first deck (DefaultDeckSelection).
+	/// </summary>
+	public GameObject defaultDeckPanel;
 	private LoginMenu loginMenu;
 	private LoaderIcon loader;
 
@@ -23,7 +27,8 @@ public class GlobalUIController : MonoBehaviour
 
 	/// <summary>
 	/// On success the credentials are saved or forgotten by remember-me, and the account's nick,
-	/// rating, decks and cards are kept; a refusal stays on the loader for 3 s.
+	/// rating, decks and cards are kept; an account without decks is shown the default-deck panel.
+	/// A refusal stays on the loader for 3 s.
 	/// </summary>
 	private void LoginReply(string error, string nick, int rating, List<DeckData> decks, List<CardCountData> cardPool)
 	{
@@ -39,7 +44,10 @@ public class GlobalUIController : MonoBehaviour
 		MainSupport.playerRating = rating;
 		CardStorage.Instance.InitializeCards(cardPool, decks);
 		Destroy(loader.gameObject);
-		StateMachine.Trigger(SM_EVENTS.Default);
+		if (decks.Count == 0)
+			defaultDeckPanel.SetActiveRecursively(true);
+		else
+			StateMachine.Trigger(SM_EVENTS.Default);
 	}
 
 	/// <summary>

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Linq;
+using GarbeRio.Extraordinaries.Server;
 
 /// <summary>
 /// What the game keeps on the device, in PlayerPrefs.
@@ -33,5 +35,13 @@ public static class SaveManager
 	public static void SetChosenDeck(int saveSlot)
 	{
 		PlayerPrefs.SetInt("ChosenDeck", saveSlot);
+	}
+
+	/// <summary>
+	/// Keeps the deck in its save slot: the hero, then each card's id and class.
+	/// </summary>
+	public static void SaveDeck(DeckData deck)
+	{
+		PlayerPrefs.SetString("Deck" + deck.saveSlot, deck.heroId + ";" + string.Join(",", deck.cards.Select(c => c.id + ":" + c.cardClass).ToArray()));
 	}
 }

@@ -119,19 +119,13 @@ public class MenuTests
     [Fact]
     public void LeaderboardFailureAndCancel()
     {
-        string address = ConnectionManager.ServerAddress;
         Scenes.Start();
-        ConnectionManager.ServerAddress = "http://localhost:1/";
-        try
+        Server.Unreachable(() =>
         {
             Go(STATES.Leaderboard);
             Host.Frame();
             Assert.Equal("Failed", Text("LoaderText"));
-        }
-        finally
-        {
-            ConnectionManager.ServerAddress = address;
-        }
+        });
         Go(STATES.Leaderboard);
         Scenes.Press("LoaderCancel");
         Host.Frame();

@@ -29,6 +29,21 @@ public static class Server
 
     public static string NewName() { return "user" + ++accounts; }
 
+    /// <summary>Runs the steps with the server out of reach.</summary>
+    public static void Unreachable(Action steps)
+    {
+        string address = ConnectionManager.ServerAddress;
+        ConnectionManager.ServerAddress = "http://localhost:1/";
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            ConnectionManager.ServerAddress = address;
+        }
+    }
+
     public static GameServer.Account LogIn(string account, string password = "pw", bool remember = false)
     {
         Scenes.Start();
@@ -54,10 +69,13 @@ public class ServerTests
     {
         string name = Server.NewName();
         Server.LogIn(name);
-        Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Equal(name, MainSupport.playerNick);
         Assert.Equal(1500, MainSupport.playerRating);
+        Assert.Empty(CardStorage.Instance.GetDeckList());
+        Assert.NotNull(GameObject.Find("ChooseDeckButton"));
+        Server.Instance.Accounts[name].Decks.Add(JsonNode.Parse("{\"deckId\":1,\"saveSlot\":0,\"heroId\":13,\"cards\":[]}"));
         Server.LogIn(name);
+        Assert.Equal(13, CardStorage.Instance.GetDeck(0).heroId);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Server.LogIn(name, "wrong");
         Assert.Equal("LoginScreen", Application.loadedLevelName);

@@ -35,7 +35,7 @@ public class GameServer
         { "WELCOME", ("Welcome to the game! A Trephination card was added to your card pool. Play it on one of your units to make it stronger.", 102, 1) },
     };
     readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
-    readonly List<string> queue = new List<string>();
+    public readonly List<string> Queue = new List<string>();
     int nextId = 1000;
 
     public static void Main(string[] args)
@@ -131,18 +131,18 @@ public class GameServer
                 a.Decks.Add(deck.DeepClone());
                 return Ok(("deck", deck.DeepClone()));
             case "QuickMatch":
-                if (queue.Contains(name))
+                if (Queue.Contains(name))
                 {
                     a.Inbox.Add("Same account joined quickmatch queue");
                     return Ok();
                 }
-                string opponent = queue.FirstOrDefault();
+                string opponent = Queue.FirstOrDefault();
                 if (opponent == null)
                 {
-                    queue.Add(name);
+                    Queue.Add(name);
                     return Ok();
                 }
-                queue.Remove(opponent);
+                Queue.Remove(opponent);
                 foreach (string player in new[] { name, opponent })
                 {
                     Deal(Accounts[player]);
@@ -150,7 +150,7 @@ public class GameServer
                 }
                 return Ok();
             case "CancelQuickMatch":
-                queue.Remove(name);
+                Queue.Remove(name);
                 return Ok();
             case "StartedAIMatch":
                 Deal(a);
