@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using GarbeRio.Extraordinaries.Server;
 using UnityEngine;
 using Xunit;
-using static ScreenTests;
+using static Screens;
 
 public class DeckTests
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static ScreenTests;
+using static Screens;
 
 public class MenuTests
 {

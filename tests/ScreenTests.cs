@@ -1,15 +1,19 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Screens;
 
-public class ScreenTests
+public static class Screens
 {
     public static void Go(STATES state)
     {
         StateMachine.ChangeState(state);
         Host.Frame();
     }
+}
 
+public class ScreenTests
+{
     [Fact]
     public void StartShowsSplashThenLoginScreen()
     {
