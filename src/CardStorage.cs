@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GarbeRio.Extraordinaries.Server;
 using GarbeRio.GameEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GarbeRio.Extraordinaries.Server;
 
 /// <summary>
 /// The scenes' button handlers. Its object is tagged "GlobalUIController".

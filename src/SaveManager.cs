@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using GarbeRio.Extraordinaries.Server;
 
 /// <summary>
 /// What the game keeps on the device, in PlayerPrefs.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
-using GarbeRio.Extraordinaries.Server;
 using UnityEngine;
 using Xunit;
 using static Screens;
@@ -14,8 +13,8 @@ public class DeckTests
     /// <summary>Slot 0 holds a deck whose hero the player doesn't own, slot 1 one whose hero it owns.</summary>
     static void StoreDecks()
     {
-        CardStorage.Instance.InitializeCards(new List<CardCountData> { new CardCountData { cardClass = 13, count = 1 } },
-            new List<DeckData> { new DeckData { saveSlot = 0, heroId = 62 }, new DeckData { saveSlot = 1, heroId = 13 } });
+        CardStorage.Instance.InitializeCards(new() { new() { cardClass = 13, count = 1 } },
+            new() { new() { saveSlot = 0, heroId = 62 }, new() { saveSlot = 1, heroId = 13 } });
     }
 
     static GameServer.Account PickRanked(string name)

@@ -1,3 +1,4 @@
+global using GarbeRio.Extraordinaries.Server;
 using System.Collections.Generic;
 
 namespace GarbeRio.Extraordinaries.Server
