@@ -136,7 +136,8 @@ public class AccountMenu : MonoBehaviour
 	}
     else
     {
-      // Three known error prefixes get a short message, and the loader closes after 3 seconds.
+      // Three known error prefixes get a short message, any other error "Failed", and the loader
+      // closes after 3 seconds.
       if (error.StartsWith("Username already in use"))
       {
         loader.SetFeedbackText("Name already in use");
@@ -150,6 +151,11 @@ public class AccountMenu : MonoBehaviour
       else if (error.StartsWith("Username too long"))
       {
         loader.SetFeedbackText("Name too long");
+        Destroy(loader.gameObject, 3.0f);
+      }
+      else
+      {
+        loader.SetFeedbackText("Failed");
         Destroy(loader.gameObject, 3.0f);
       }
       

@@ -19,7 +19,8 @@ public class DeckScrollList : MonoBehaviour
 
 	/// <summary>
 	/// QUICKMATCH_STATE starts at 1. CANCEL_QUICKMATCH is checked by each reply handler, so a reply
-	/// that arrives after the player cancels only removes the loader and goes no further.
+	/// that arrives after the player cancels only removes the loader, after a dequeue request when
+	/// the server accepted the quickmatch.
 	/// </summary>
 	private enum QUICKMATCH_STATE {NORMAL = 1, DECK_SYNC, QUICKMATCH, WAIT_FOR_OPPONENT, CANCEL_QUICKMATCH, ERROR};
 	private QUICKMATCH_STATE currentState = QUICKMATCH_STATE.NORMAL;
@@ -202,7 +203,11 @@ public class DeckScrollList : MonoBehaviour
 		if (currentState == QUICKMATCH_STATE.CANCEL_QUICKMATCH)
 		{
 			loader.SetFeedbackText("Cancelling opponent search");
-			ConnectionFailed();
+			// The server queued the player before the cancel reached it, so it is told to dequeue.
+			if (error == null)
+				MessageCreator._CancelQuickMatch(DelegateQuickMatchCancelled);
+			else
+				ConnectionFailed();
 			return;
 		}
 		
@@ -267,8 +272,8 @@ public class DeckScrollList : MonoBehaviour
 		ConnectionManager._StopPoll();
 		FlurryCrossplatform.logEvent("Ranked Match: Pressed Back While Waiting for Opponent");
 		
-		// The server is told to dequeue only once the player was queued. In earlier states the
-		// reply handlers see CANCEL_QUICKMATCH and stop there.
+		// The server is told to dequeue here once the player was queued. In earlier states the
+		// reply handlers see CANCEL_QUICKMATCH, and QuickMatchReply sends the dequeue itself.
 		if (currentState == QUICKMATCH_STATE.WAIT_FOR_OPPONENT)
 		{
 			MessageCreator._CancelQuickMatch(DelegateQuickMatchCancelled);
@@ -292,14 +297,15 @@ public class DeckScrollList : MonoBehaviour
 	private void ConnectionFailed()
 	{
 		scrollList.controlIsEnabled = true;
-		StartCoroutine(DelayRemoveLoader());
+		StartCoroutine(DelayRemoveLoader(loader));
 	}
 
-	private IEnumerator DelayRemoveLoader()
+	private IEnumerator DelayRemoveLoader(LoaderIcon shownLoader)
 	{
 		yield return new WaitForSeconds(1.5f);
-		Destroy(loader.gameObject);
-		loader = null;
+		Destroy(shownLoader.gameObject);
+		if (loader == shownLoader)
+			loader = null;
 	}
 	
 	private void OpponentFound()

@@ -132,14 +132,15 @@ public class DefaultDeckSelection : MonoBehaviour {
 	
 	private void RemoveLoader()
 	{
-		StartCoroutine(DelayRemoveLoader());
+		StartCoroutine(DelayRemoveLoader(loader));
 	}
 	
-	private IEnumerator DelayRemoveLoader()
+	private IEnumerator DelayRemoveLoader(LoaderIcon shownLoader)
 	{
 		yield return new WaitForSeconds(2);
-		Destroy(loader.gameObject);
-		loader = null;				
+		Destroy(shownLoader.gameObject);
+		if (loader == shownLoader)
+			loader = null;				
 	}
 
 	private void ProceedToMainMenu()

@@ -113,6 +113,14 @@ public class DeckTests
         });
         Assert.Equal("Unable to connect to server", Text("LoaderText"));
         Assert.False(GameObject.Find("RowButton").GetComponent<UIButton>().Disabled);
+        Server.Unreachable(() =>
+        {
+            Scenes.Press("Shaman Chief");
+            Host.Frame();
+        });
+        Host.Run(2);
+        Assert.Null(Text("LoaderText"));
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -154,10 +162,13 @@ public class DeckTests
         {
             Scenes.Press("ChooseDeckButton");
             Host.Frame();
+            Scenes.Press("ChooseDeckButton");
+            Host.Frame();
         });
         Assert.Equal("Failed to upload data", Text("LoaderText"));
         Host.Run(3);
         Assert.Equal("LoginScreen", Level());
         Assert.Null(Text("LoaderText"));
+        Assert.Empty(Host.Errors);
     }
 }

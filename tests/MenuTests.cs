@@ -37,13 +37,14 @@ public class MenuTests
     [InlineData("ab", "Name too short")]
     [InlineData("abcdefghijklmnopq", "Name too long")]
     [InlineData("Ada", "Name already in use")]
+    [InlineData("unsent", "Failed")]
     public void RefusedNameShowsWhyAndGoesBack(string nick, string message)
     {
         OpenAccount();
         string before = Text("TextFieldUserName");
         Scenes.Type("TextFieldUserName", nick);
-        Scenes.Press("ButtonSaveUserName");
-        Host.Frame();
+        Action save = () => { Scenes.Press("ButtonSaveUserName"); Host.Frame(); };
+        if (message == "Failed") Server.Unreachable(save); else save();
         Assert.Equal(message, Text("LoaderText"));
         Assert.Equal(before, Text("TextFieldUserName"));
         Host.Run(3.5f);

@@ -151,6 +151,7 @@ public class RulesTests
             _ => pc.ActivateAbilityWithTargetCreature(P1, spell, mine),
         };
         Assert.True(ok);
+        Assert.False(pc.PlayCard(P1, spell, null));
         Assert.Contains(spell, me.graveyard.cards.Cast<Card>());
         Assert.DoesNotContain(spell, me.HandCards.cards.Cast<Card>());
         var (strength, damage, resources, enemyResources) = cardClass switch
@@ -177,8 +178,10 @@ public class RulesTests
     {
         Creature mine = Place(P1, 2, 1, 1);
         Place(P1, 3, 1, 0);
-        Assert.True(pc.ActivateAbilityWithTargetCreature(P1, InHand(game, P1, 104), mine));
+        Card raid = InHand(game, P1, 104);
+        Assert.True(pc.ActivateAbilityWithTargetCreature(P1, raid, mine));
         Assert.Equal(3, mine.stats.strength);
+        Assert.True(Customization.ValidateAbilityTarget(game, P1, raid, Place(P1, 1, 0, 0)));
         Ability trephination = InHand(game, P1, 102).Ability;
         Assert.Throws<Exception>(() => trephination.ActivateCreatureAbility(new ArrayList { mine, mine }));
     }

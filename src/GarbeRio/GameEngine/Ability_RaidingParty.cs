@@ -28,9 +28,10 @@ namespace GarbeRio.GameEngine {
 			// the target gains 3.
 			eff.strength = card.Game.Grid.NumberOfCardsForPlayer(card.Owner) - 1;
 			
-			// Replaces the constructor's effect on every activation.
+			// Replaces the constructor's effect on every activation, keeping its stronghold permission.
 			cEffect = new CreatureEffect();
 			cEffect.type = CreatureEffect.TYPE.ADDITIVE;
+			cEffect.okIfInStronghold = true;
 			cEffect.effect = eff;
 			
 			return base.ActivateCreatureAbility(targetObjects);

@@ -155,7 +155,7 @@ namespace GarbeRio.GameEngine
             else if (card is Spell)
             {
                 // Spells go through ActivateAbility, which repeats the owner and turn checks.
-                ActivateAbility(playerID, card);
+                return ActivateAbility(playerID, card);
             }
 
             return true;
