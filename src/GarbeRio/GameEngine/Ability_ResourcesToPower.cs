@@ -29,7 +29,7 @@ namespace GarbeRio.GameEngine {
 				card.Game.PlayerWithID(card.Owner).RemoveCardFromHand(card);
 
 			Player player = card.Game.PlayerWithID(card.Owner);
-			PlayerStats stats = player.GetPlayerStats() as PlayerStats;
+			PlayerStats stats = player.GetPlayerStats();
 
 			// Exactly one Creature target is required. Anything else throws.
 			if (targetObjects.Count!=1) throw new System.Exception("Ability given too many targets.");

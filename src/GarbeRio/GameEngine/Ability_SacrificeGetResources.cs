@@ -18,8 +18,7 @@ namespace GarbeRio.GameEngine
         {
             // Sets the effect before calling the base, so the base activation applies it. A card
             // costing 3 gives a change of 6; a cost of 0 gives nothing.
-            PlayerEffect resourceUpEndDelta = Customization.CreateResourceChange(chosenSacrifice.ResourceCost * 2);
-            pEffect = resourceUpEndDelta;
+            pEffect = Customization.CreateResourceChange(chosenSacrifice.ResourceCost * 2);
             return base.ActivatePlayerAbility();
         }
 

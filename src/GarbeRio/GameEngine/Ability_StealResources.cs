@@ -27,15 +27,15 @@ namespace GarbeRio.GameEngine
 
             Player enemy = card.Game.PlayerWithID(Game.OpponentOfPlayerID(card.Owner));
 
-            PlayerStats enemyStats = enemy.GetPlayerStats() as PlayerStats;
+            PlayerStats enemyStats = enemy.GetPlayerStats();
             // A null resource count counts as 0, so the two changes below become 0 and nothing
             // moves.
             int resources = enemyStats.resources ?? 0;
             //Give resources to friendly Player
-            PlayerEffect resourceUp = Customization.CreateResourceChange((resources));
+            PlayerEffect resourceUp = Customization.CreateResourceChange(resources);
 
             //Remove resources from enemy Player
-            PlayerEffect resourceDown = Customization.CreateResourceChange((-resources));
+            PlayerEffect resourceDown = Customization.CreateResourceChange(-resources);
 
             Player friendly = card.Game.PlayerWithID(card.Owner);
             // Both changes use the same amount taken before either is applied, so the owner gains
